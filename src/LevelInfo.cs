@@ -1,0 +1,4 @@
+public interface LevelInfo
+{
+	string GetAsString();
+}
