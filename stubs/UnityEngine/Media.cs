@@ -47,22 +47,11 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material sharedMaterial;
-		bool ownMaterial;
 
-		// Once read or set, this renderer's own material.
+		// Once set, this renderer's own material.
 		public Material material
 		{
-			get
-			{
-				if (!ownMaterial)
-					material = new Material(sharedMaterial);
-				return sharedMaterial;
-			}
-			set
-			{
-				sharedMaterial = value;
-				ownMaterial = true;
-			}
+			set { sharedMaterial = value; }
 		}
 
 		// Active and inside the main camera's view.
