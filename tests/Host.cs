@@ -50,10 +50,10 @@ static class Host
 		Program.Press(x, y, x, y);
 	}
 
-	// The first tap on the field, and the start animation.
+	// The first tap on the field, on the start lane, and the start animation.
 	public static void StartRun()
 	{
-		Tap(160f, 240f);
+		Tap(60f, 90f);
 		Engine.Run(0.4f);
 	}
 
