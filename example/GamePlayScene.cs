@@ -151,5 +151,23 @@ public static class GamePlayScene
 
 		Make("TGCustomAds", "TGCustomAds", null, Vector3.zero, One).AddComponent<TGCustomAds>();
 		Text("Stats", view, new Vector3(-30f, -5f, -55f)).gameObject.AddComponent<StatsDisplay2>();
+
+		// The sprite atlas (src/Resources/sprites.json) over a blank placeholder texture.
+		Make("BackWork", "Untagged", null, Vector3.zero, One).AddComponent<BackWork>().atlasJSONs = new[] { "sprites" };
+		Material atlas = new Material { name = "sprites", mainTexture = new Texture2D { name = "sprites" } };
+		GameObject tree = Make("Tree", "Untagged", null, new Vector3(-30f, 0f, 30f), One);
+		tree.AddComponent<Renderer>().sharedMaterial = atlas;
+		SpriteSheet sheet = tree.AddComponent<SpriteSheet>();
+		sheet.atlasFilePath = "sprites";
+		sheet.imageFileName = "tree";
+		GameObject chicken = Make("Chicken", "Untagged", null, new Vector3(30f, 0f, 30f), One);
+		chicken.AddComponent<Renderer>();
+		SpriteSheetAnimation animation = chicken.AddComponent<SpriteSheetAnimation>();
+		animation.material = atlas;
+		animation.atlasFilePath = "sprites";
+		animation.imageFileName = new[] { "chicken0", "chicken1", "chicken2", "chicken3" };
+		animation.enableAnimation = true;
+		// Ranges: x = first frame, y = last frame, z = frames a second.
+		animation.m_animationIndexRanges = new[] { new Vector3(0f, 3f, 10f), new Vector3(1f, 2f, 5f) };
 	}
 }
