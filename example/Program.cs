@@ -14,7 +14,7 @@ public static class Program
 		for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit"; )
 		{
 			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			float[] n = words.Skip(1).Select(float.Parse).ToArray();
+			float[] n = words.Skip(1).Select(w => float.TryParse(w, out float f) ? f : 0f).ToArray();
 			switch (words.FirstOrDefault())
 			{
 				case "tap": Press(n[0], n[1], n[0], n[1]); break;

@@ -63,11 +63,17 @@ namespace UnityEngine
 				}
 		}
 
-		public static void Frame()
+		// Awake, OnEnable and Start for what has come into the scene.
+		static void Begin()
 		{
 			foreach (GameObject go in GameObject.Active())
 				Wake(go);
 			Send("Start", false);
+		}
+
+		public static void Frame()
+		{
+			Begin();
 			Send("FixedUpdate");
 			Physics.Step();
 			Send("Update");
@@ -82,6 +88,7 @@ namespace UnityEngine
 				pendingLevel = null;
 				Clear();
 				levels[level]();
+				Begin();
 			}
 			Input.Clear();
 			Time.time += Time.deltaTime;
