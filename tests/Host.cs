@@ -7,8 +7,7 @@ using UnityEngine;
 // Plays the host's part for the tests, as the example does.
 static class Host
 {
-	// Loads the example's GamePlay scene, lets the test change it before its first frame, and runs
-	// that frame, with sound on.
+	// Loads the example's GamePlay scene with sound on, letting the test change it before it starts.
 	public static GameController Load(Action<GameController> change = null)
 	{
 		SoundManager.SetSoundEnabled(true);
@@ -19,7 +18,6 @@ static class Host
 			change?.Invoke(Controller());
 		};
 		Application.LoadLevel("GamePlay");
-		Engine.Frame();
 		Engine.Frame();
 		return Controller();
 	}

@@ -33,23 +33,26 @@ namespace UnityEngine
 				}
 		}
 
-		// Awake then OnEnable for each behaviour of this object and its children that is active now.
+		// Awake then OnEnable for each behaviour of this object and its children that is now active
+		// in the scene.
 		internal static void Wake(GameObject go)
 		{
 			foreach (MonoBehaviour m in go.GetComponentsInChildren<MonoBehaviour>())
+				if (m.gameObject.activeInHierarchy && GameObject.scene.Contains(m.gameObject))
+					Wake(m);
+		}
+
+		static void Wake(MonoBehaviour m)
+		{
+			if (!m.awoken)
 			{
-				if (!m.gameObject.activeInHierarchy || !GameObject.scene.Contains(m.gameObject))
-					continue;
-				if (!m.awoken)
-				{
-					m.awoken = true;
-					m.Call("Awake");
-				}
-				if (m.enabled && !m.live)
-				{
-					m.live = true;
-					m.Call("OnEnable");
-				}
+				m.awoken = true;
+				m.Call("Awake");
+			}
+			if (m.enabled && !m.live)
+			{
+				m.live = true;
+				m.Call("OnEnable");
 			}
 		}
 
@@ -66,8 +69,8 @@ namespace UnityEngine
 		// Awake, OnEnable and Start for what has come into the scene.
 		static void Begin()
 		{
-			foreach (GameObject go in GameObject.Active())
-				Wake(go);
+			foreach (MonoBehaviour m in Behaviours())
+				Wake(m);
 			Send("Start", false);
 		}
 
