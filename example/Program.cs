@@ -28,9 +28,15 @@ public static class Program
 					break;
 				default: Console.WriteLine("commands: tap X Y, swipe X1 Y1 X2 Y2, escape, wait S, sound on|off, quit"); break;
 			}
-			Console.WriteLine("screen: " + string.Join(" | ", UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => t.text != "").Select(t => t.text.Replace("\n", " "))));
+			Console.WriteLine("screen: " + Screen());
 		}
 		Engine.Quit();
+	}
+
+	// What the screen shows: the texts of the active text meshes.
+	public static string Screen()
+	{
+		return string.Join(" | ", UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => t.text != "").Select(t => t.text.Replace("\n", " ")));
 	}
 
 	// The left mouse button pressed at one point, and released at the other on the next frame.

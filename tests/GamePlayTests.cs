@@ -10,11 +10,6 @@ public class GamePlayTests
 		return Object.FindObjectsOfType<Lane>().OrderBy(l => l.transform.position.z).ToArray();
 	}
 
-	static string Screen()
-	{
-		return string.Join(" | ", Object.FindObjectsOfType<TextMesh>().Select(t => t.text));
-	}
-
 	[Fact]
 	public void LoadingLaysTheStartLaneAndTwelveLanesWithScores()
 	{
@@ -29,7 +24,7 @@ public class GamePlayTests
 			if (i > 0)
 				Assert.Equal(lanes[i - 1].m_type <= LaneType.kLaneType5 ? "RoadLane" : "GrassLane", lanes[i].name);
 		}
-		Assert.StartsWith("Score: 0 | Best: 7", Screen());
+		Assert.StartsWith("Score: 0 | Best: 7", Program.Screen());
 		Assert.Contains("[services] +1 button enabled True", output);
 		// Signed in once per process, not again on a new load.
 		Assert.DoesNotContain("sign in", Host.Output(() => Host.Load()));
@@ -243,7 +238,7 @@ public class GamePlayTests
 		Assert.True(Object.FindObjectsOfType<TrainTriggerReciever>().Single().m_bGameEnded);
 		Assert.False(gc.m_gameOverScreen.activeSelf);
 		string output = Host.Output(() => Engine.Run(1.1f));
-		Assert.Equal("Score   1 | Best   1", Screen().Split(" | FPS")[0]);
+		Assert.Equal("Score   1 | Best   1", Program.Screen().Split(" | FPS")[0]);
 		Assert.Contains("[services] post score 1 to leaderboard 0", output);
 		Assert.DoesNotContain("[ads]", output);
 		Assert.Contains("[ads] show interstitial", Host.Output(() => Engine.Run(0.5f)));
@@ -263,7 +258,7 @@ public class GamePlayTests
 		Engine.Run(1.1f);
 		Assert.Equal(5, PlayerPrefs.GetInt("BestScore", 0));
 		Assert.Equal(0, PlayerPrefs.GetInt("Score", 1));
-		Assert.StartsWith("Score   0 | Best   5", Screen());
+		Assert.StartsWith("Score   0 | Best   5", Program.Screen());
 	}
 
 	[Fact]

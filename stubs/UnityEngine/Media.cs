@@ -57,7 +57,11 @@ namespace UnityEngine
 		// Active and inside the main camera's view.
 		public bool isVisible
 		{
-			get { return gameObject.activeInHierarchy && Camera.main != null && Camera.main.Sees(transform.position); }
+			get
+			{
+				Camera view = Camera.main;
+				return gameObject.activeInHierarchy && view != null && view.Sees(transform.position);
+			}
 		}
 	}
 
