@@ -49,7 +49,7 @@ public class BackWork : MonoBehaviour
 			
 			//Load the file as TextAsset and extract the string
 			TextAsset loadedData = (TextAsset)Resources.Load(atlasJSONs[atlasIndex], typeof(TextAsset));
-			StringReader reader = new StringReader(loadedData.text);
+			StringReader reader = loadedData == null ? null : new StringReader(loadedData.text);
 
 			if (reader == null)
 			{

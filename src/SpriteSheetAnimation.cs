@@ -120,8 +120,9 @@ public class SpriteSheetAnimation : MonoBehaviour
             m_nTimes++;
         }
         
-        // With m_bAnimateOnce, the first count stops animating and holds the range's end frame.
-        if (m_bAnimateOnce && m_nTimes >= 1)
+        // With m_bAnimateOnce, the second count (frame 0 again after the range wraps) stops
+        // animating and holds the range's end frame.
+        if (m_bAnimateOnce && m_nTimes >= 2)
         {
             enableAnimation = false;
             currentIndex = (int)m_animationIndexRanges[m_currentAnimationIndex].y;       
@@ -148,8 +149,8 @@ public class SpriteSheetAnimation : MonoBehaviour
     }
 
     /// <summary>
-    /// Indexes outside m_animationIndexRanges are ignored. A valid one restarts the clock and
-    /// count, so the range begins at its first frame.
+    /// Indexes outside m_animationIndexRanges are ignored. A valid one restarts the clock, count
+    /// and last shown frame, so the range begins at its first frame.
     /// </summary>
     public void SetAnimationIndex(int index)
     {
@@ -158,6 +159,7 @@ public class SpriteSheetAnimation : MonoBehaviour
             m_currentAnimationIndex = index;
             m_timeForLastChange = Time.time;
             m_nTimes = 0;
+            lastFrameIndex = -1;
         }
     }
 }

@@ -54,6 +54,12 @@ public class AtlasTests
 		Assert.Equal(3, Shown(animation));
 		animation.ChangeToImageIndex(1);
 		Assert.Equal(1, Shown(animation));
+		// A range that starts at frame 0 plays through before it stops.
+		animation.enableAnimation = true;
+		animation.SetAnimationIndex(0);
+		Engine.Run(0.26f);
+		Assert.True(animation.enableAnimation);
+		Assert.Equal(2, Shown(animation));
 
 		animation.m_bAnimateOnce = false;
 		animation.enableAnimation = true;
