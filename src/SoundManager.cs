@@ -11,17 +11,17 @@ public class SoundManager : MonoBehaviour
     {
         if (soundEnabled == -1)
         {
-            soundEnabled = (PreviewLabs.PlayerPrefs.GetBool("SoundDisabled") == true) ? 0 : 1;
+            soundEnabled = PreviewLabs.PlayerPrefs.GetBool("SoundDisabled") ? 0 : 1;
         }
 
-        return (soundEnabled == 1) ? true : false;
+        return soundEnabled == 1;
     }
 
     public static void SetSoundEnabled(bool bEnabled)
     {
-        soundEnabled = (bEnabled == true) ? 1 : 0;
+        soundEnabled = bEnabled ? 1 : 0;
         // Stored inverted as a disabled flag. Flush writes it out at once.
-        PreviewLabs.PlayerPrefs.SetBool("SoundDisabled", (bEnabled == true) ? false : true);
+        PreviewLabs.PlayerPrefs.SetBool("SoundDisabled", !bEnabled);
         PreviewLabs.PlayerPrefs.Flush();        
     }
 
