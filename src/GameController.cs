@@ -52,11 +52,11 @@ public class GameController : MonoBehaviour, LevelInfo
 	//make it true once high score animation is shown
 	private bool m_bHighScoreAnimationDone = false;
 
-	private static bool m_bFirstLaunch = true;
 	/// <summary>
 	/// Static, so it survives scene reloads from Replay: the sign-in in OnEnable runs once per app
 	/// process, not once per scene load.
 	/// </summary>
+	private static bool m_bFirstLaunch = true;
 	void Start( )
 	{
 		Utilities.EnablePlusOneButton(true, 1, 0, 0, 1);
@@ -191,9 +191,9 @@ public class GameController : MonoBehaviour, LevelInfo
 		{
 			//moving camera slowly at first and then gradually increase the speed
 			if ((m_playerTransform.position.z - m_cameraTransform.position.z) > m_player2CameraDistance)
-				m_currentCameraSpeed += 1.0f*0.2f;
+				m_currentCameraSpeed += 0.2f;
 			else if (m_currentCameraSpeed > m_cameraSpeed)
-				m_currentCameraSpeed -= 1.0f*0.6f;
+				m_currentCameraSpeed -= 0.6f;
 			else 
 				m_currentCameraSpeed = m_cameraSpeed;
 		}
