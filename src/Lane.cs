@@ -57,24 +57,24 @@ public class Lane : MonoBehaviour
 					//lets see if another veichle is there because veichles must have 16 units distance between them
 					if (m_vehiclesToLeft.Count > 1)
 					{
-						GameObject v_tmp = null;
+						GameObject nearbyVehicle = null;
 						for (int i = m_vehiclesToLeft.Count-1; i >= 0; i--)
 						{
 							GameObject v = m_vehiclesToLeft[i];
 							if (Mathf.Abs(v.transform.position.z - vehicle.transform.position.z) < 2.0f)
 							{
-								v_tmp = v;
+								nearbyVehicle = v;
 								break;
 							}
 						}
-						if (null != v_tmp)
+						if (null != nearbyVehicle)
 						{
-							dist = Mathf.Abs(Vector3.Distance(v_tmp.transform.position, vehicle.transform.position));
+							dist = Mathf.Abs(Vector3.Distance(nearbyVehicle.transform.position, vehicle.transform.position));
 							while (dist < 16)
 							{
 								m_translationVector.z = -5.0f;
 								vehicle.transform.Translate(m_translationVector);
-								dist = Mathf.Abs(Vector3.Distance(v_tmp.transform.position, vehicle.transform.position));
+								dist = Mathf.Abs(Vector3.Distance(nearbyVehicle.transform.position, vehicle.transform.position));
 							}
 						}
 					}
@@ -96,24 +96,24 @@ public class Lane : MonoBehaviour
 					//lets see if another veichle is there because veichles must have 16 units distance between them
 					if (m_vehiclesToRight.Count > 1)
 					{
-						GameObject v_tmp = null;
+						GameObject nearbyVehicle = null;
 						for (int i = m_vehiclesToRight.Count-1; i >= 0; i--)
 						{
 							GameObject v = m_vehiclesToRight[i];
 							if (Mathf.Abs(v.transform.position.z - vehicle.transform.position.z) < 2.0f)
 							{
-								v_tmp = v;
+								nearbyVehicle = v;
 								break;
 							}
 						}
-						if (null != v_tmp)
+						if (null != nearbyVehicle)
 						{
-							dist = Mathf.Abs(Vector3.Distance(v_tmp.transform.position, vehicle.transform.position));
+							dist = Mathf.Abs(Vector3.Distance(nearbyVehicle.transform.position, vehicle.transform.position));
 							while (dist < 16)
 							{
 								m_translationVector.z = -5.0f;
 								vehicle.transform.Translate(m_translationVector);
-								dist = Mathf.Abs(Vector3.Distance(v_tmp.transform.position, vehicle.transform.position));
+								dist = Mathf.Abs(Vector3.Distance(nearbyVehicle.transform.position, vehicle.transform.position));
 							}
 						}
 					}
